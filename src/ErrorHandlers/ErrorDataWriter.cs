@@ -1,0 +1,6 @@
+namespace Gartatia.EnterpriseErrorHandler
+{
+    class ErrorDataWriter
+    {
+    }
+}
