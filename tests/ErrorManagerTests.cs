@@ -78,6 +78,18 @@ namespace Gartatia.EnterpriseErrorHandler.Tests
         }
 
         [Fact]
+        public void RemoveDropsThePoliciesOfItsExceptionAddedBeforeIt()
+        {
+            Fresh("removed.log");
+            Fresh("base.log");
+
+            Simulate(new ArgumentNullException("x", "sim message"));
+
+            Assert.False(File.Exists("removed.log"));
+            Assert.Contains("sim message", File.ReadAllText("base.log"));
+        }
+
+        [Fact]
         public void TextFormatterWritesTheFullReport()
         {
             Fresh("text.log");
