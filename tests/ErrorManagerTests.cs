@@ -90,6 +90,16 @@ namespace Gartatia.EnterpriseErrorHandler.Tests
         }
 
         [Fact]
+        public void PolicyWrittenWithEndTagsKeepsItsHandler()
+        {
+            Fresh("endtag.log");
+
+            Simulate(new IndexOutOfRangeException("end tags"));
+
+            Assert.Contains("Error occured end tags", File.ReadAllText("endtag.log"));
+        }
+
+        [Fact]
         public void TextFormatterWritesTheFullReport()
         {
             Fresh("text.log");

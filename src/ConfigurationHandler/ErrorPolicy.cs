@@ -93,7 +93,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
                 }
             }
             //Handle data
-            reader.Read();
+            reader.Skip();
             reader.MoveToContent();
             reader.MoveToAttribute("type");
 
