@@ -9,7 +9,7 @@ using Xunit;
 namespace Gartatia.EnterpriseErrorHandler.Tests
 {
     /// <summary>
-    /// Each test raises an exception type that only its own policy in App.config names.
+    /// The tests raise exception types that the policies in App.config name, each writing to its own log file.
     /// The tests share the ErrorManager singleton and the log files, so they run one at a time in this class.
     /// </summary>
     public class ErrorManagerTests
