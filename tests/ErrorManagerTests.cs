@@ -60,6 +60,7 @@ namespace Gartatia.EnterpriseErrorHandler.Tests
             Fresh("base.log");
             Fresh("sibling.log");
 
+            //the policy before them whose Exception type does not resolve is passed over
             Simulate(new ArgumentOutOfRangeException("p", "dispatched"));
 
             Assert.Contains("dispatched", File.ReadAllText("leaf.log"));

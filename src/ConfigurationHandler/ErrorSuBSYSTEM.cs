@@ -80,7 +80,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
         {
             foreach (iErrorPolicy PolicyObject in myPolicies)
             {
-                if (PolicyObject.GetTriggerExceptionType().Name == Ex.GetType().Name)
+                if (PolicyObject.GetTriggerExceptionType() != null && PolicyObject.GetTriggerExceptionType().Name == Ex.GetType().Name)
                 {
                     PolicyObject.ApplyInternalHandlerTo(Ex);   
                 }
@@ -96,7 +96,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
         {
             foreach (iErrorPolicy PolicyObject in myPolicies)
             {
-                if (PolicyObject.GetTriggerExceptionType().Name == TriggerType.Name)
+                if (PolicyObject.GetTriggerExceptionType() != null && PolicyObject.GetTriggerExceptionType().Name == TriggerType.Name)
                 {
                     PolicyObject.ApplyInternalHandlerTo(Source);
                 }
