@@ -71,7 +71,7 @@ namespace Gartatia.EnterpriseErrorHandler
         /// <summary>
         /// Singleton core program instance
         /// </summary>
-        static private ErrorManager Signleton = new ErrorManager();
+        static private ErrorManager Singleton = new ErrorManager();
 
 
         /// <summary>
@@ -79,8 +79,8 @@ namespace Gartatia.EnterpriseErrorHandler
         /// </summary>
         public static ErrorManager InstallApplicationErrorHandler()
         {
-            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(Signleton.ErrorHandler);
-            return Signleton;
+            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(Singleton.ErrorHandler);
+            return Singleton;
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace Gartatia.EnterpriseErrorHandler
         /// <returns></returns>
         public static ErrorManager UnInstallApplicationErrorHandler()
         {
-            AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(Signleton.ErrorHandler);
-            return Signleton;
+            AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(Singleton.ErrorHandler);
+            return Singleton;
         }
 
 
@@ -100,7 +100,7 @@ namespace Gartatia.EnterpriseErrorHandler
         /// <returns></returns>
         public static ErrorManager GetApplicationErrorHandler()
         {
-            return Signleton;
+            return Singleton;
         }
 
         /// <summary>
