@@ -58,7 +58,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
             reader.MoveToAttribute("Exception");
 
             //resolve the type named by the Exception attribute
-            ObjectType = System.Type.GetType(reader.Value.ToString());
+            ObjectType = System.Type.GetType(reader.Value);
             
             //check that this type is actually descended from Exception
             if (typeof(Exception).IsAssignableFrom(ObjectType))
@@ -71,7 +71,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
             reader.MoveToContent();
             reader.MoveToAttribute("type");
 
-            ObjectType = System.Type.GetType(reader.Value.ToString());
+            ObjectType = System.Type.GetType(reader.Value);
 
             if (typeof(iErrorFormatter).IsAssignableFrom(ObjectType))
             {
@@ -82,7 +82,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
                 reader.MoveToFirstAttribute();
                 for (AttributeCount = 0; AttributeCount < reader.AttributeCount; AttributeCount++)
                 {
-                    object[] ParameterArray = (object[])Array.CreateInstance(typeof(object), 1);
+                    object[] ParameterArray = new object[1];
                     ParameterArray[0] = reader.Value;
 
                     if (reader.LocalName != "type")
@@ -97,24 +97,23 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
             reader.MoveToContent();
             reader.MoveToAttribute("type");
 
-            ObjectType = System.Type.GetType(reader.Value.ToString());
+            ObjectType = System.Type.GetType(reader.Value);
 
             if (typeof(iErrorHandler).IsAssignableFrom(ObjectType))
             {
                 //create a new instance of this type designated as type Object
-                Type[] ConstructorProprties = (Type[])Array.CreateInstance(typeof(Type), 1);
-                object[] CParam = (object[])Array.CreateInstance(typeof(object), 1);
-                ConstructorProprties[0] = typeof(ErrorWriterConstructorArgs);
-                CParam[0] = new ErrorWriterConstructorArgs();
+                Type[] ConstructorParameterTypes = new Type[1];
+                object[] ConstructorParameters = new object[1];
+                ConstructorParameterTypes[0] = typeof(ErrorWriterConstructorArgs);
+                ConstructorParameters[0] = new ErrorWriterConstructorArgs();
                 
 
-                this.Handler = (iErrorHandler)ObjectType.GetConstructor(ConstructorProprties).Invoke(CParam);
-                ErrorHandlerArgs Args = new ErrorHandlerArgs();
+                this.Handler = (iErrorHandler)ObjectType.GetConstructor(ConstructorParameterTypes).Invoke(ConstructorParameters);
                 //iterate through other attributes and use reflection to setup relevant attributes
                 reader.MoveToFirstAttribute();
                 for (AttributeCount = 0; AttributeCount < reader.AttributeCount; AttributeCount++)
                 {
-                    object[] ParameterArray = (object[])Array.CreateInstance(typeof(object), 1);
+                    object[] ParameterArray = new object[1];
                     ParameterArray[0] = reader.Value;
 
                     if (reader.LocalName != "type")

@@ -52,7 +52,7 @@ namespace Gartatia.EnterpriseErrorHandler.ConfigurationHandler
 
                         case "remove":
                             reader.MoveToAttribute("Exception");
-                            Type Removed = System.Type.GetType(reader.Value.ToString());
+                            Type Removed = System.Type.GetType(reader.Value);
                             for (int Index = myPolicies.Count - 1; Index >= 0; Index--)
                             {
                                 if (myPolicies[Index].GetTriggerExceptionType() == Removed)

@@ -13,7 +13,7 @@ namespace Gartatia.EnterpriseErrorHandler
             //lazy access to the textstream
             TextWriter cOutput=Args.OutStream;
             
-            cOutput.WriteLine(string.Format("Error Thrown {0}\r\n Msg:{1}", Args.Ex.GetType().Name.ToString(), Args.Ex.Message));
+            cOutput.WriteLine(string.Format("Error Thrown {0}\r\n Msg:{1}", Args.Ex.GetType().Name, Args.Ex.Message));
             cOutput.Write(" Help: {0}\r\n", Args.Ex.HelpLink);
             cOutput.Write(" Source: {0}\r\n", Args.Ex.Source);
             cOutput.Write(" HasInnerException: {0}\r\n", (Args.Ex.InnerException!=null).ToString());
