@@ -27,10 +27,8 @@ namespace Gartatia.EnterpriseErrorHandler
         {
             base.doErrorProcessing(Args);
 
-            {
-                String FormattedText = Args.FormattedStream.ReadToEnd();
-                    MessageBox.Show(FormattedText, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
+            String FormattedText = Args.FormattedStream.ReadToEnd();
+            MessageBox.Show(FormattedText, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         #endregion
